@@ -18,7 +18,7 @@ namespace GalleryCreator
             // Trims first, so " C:\A\ " becomes "C:\A"; only one trailing separator is removed,
             // and an empty string comes back unchanged.
             strPath = strPath.Trim();
-            if ((strPath.Length > 0) && (strPath.Substring(strPath.Length - 1) == "\\"))
+            if ((strPath.Length > 0) && (strPath.Substring(strPath.Length - 1) == System.IO.Path.DirectorySeparatorChar.ToString()))
             {
                 strPath = strPath.Substring(0, strPath.Length - 1);
             }
@@ -30,9 +30,9 @@ namespace GalleryCreator
         {
             strPath = strPath.Trim();
             // An empty path stays empty instead of becoming a bare "\".
-            if ((strPath.Length > 0) && (strPath.Substring(strPath.Length-1) != "\\"))
+            if ((strPath.Length > 0) && (strPath.Substring(strPath.Length-1) != System.IO.Path.DirectorySeparatorChar.ToString()))
             {
-                strPath += "\\";
+                strPath += System.IO.Path.DirectorySeparatorChar;
             }
             return strPath;
         }
@@ -41,7 +41,7 @@ namespace GalleryCreator
         {
             string strLastFolder = "";
             strPath = RemoveBS(strPath);
-            int iLastSlashPosition = strPath.LastIndexOf("\\");
+            int iLastSlashPosition = strPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             // A separator at index 0 or none at all yields "", so "C:\Pics\" gives "Pics" but
             // "Pics" gives "".
             if (iLastSlashPosition > 0)

@@ -592,11 +592,11 @@ namespace GalleryCreator
 
 		private void cmdGo_Click(object sender, System.EventArgs e)
 		{
-			// gstrToBS is the destination with one trailing backslash. Every output path is built
+			// gstrToBS is the destination with one trailing separator. Every output path is built
 			// on it.
 			gstrFrom = FileWorks.RemoveBS(txtSourceFolder.Text);
 			gstrTo = FileWorks.RemoveBS(txtOutputFolder.Text);
-			gstrToBS = gstrTo + "\\";
+			gstrToBS = gstrTo + Path.DirectorySeparatorChar;
 			gstrGalleryName = FileWorks.GetLastFolder(gstrTo);
 			// Nothing is generated unless both folders check out. The progress bar is reset only
 			// in that case, since it never moved otherwise.
@@ -666,7 +666,7 @@ namespace GalleryCreator
 							// would add nothing.
 							blnOriginals = chkOriginals.Checked && blnResized;
 							if (blnOriginals)
-								File.Copy(strFile, gstrToBS + gstrOriginalsFolder + "\\" + strFName, true);
+								File.Copy(strFile, gstrToBS + gstrOriginalsFolder + Path.DirectorySeparatorChar + strFName, true);
 						}
 						// Each page starts at a multiple of nImagesInAPage, which is itself a
 						// multiple of nColumns. So n % nColumns == 0 always marks a row start, and
@@ -695,7 +695,7 @@ namespace GalleryCreator
 		private void MyInit()
 		{
 			txtSourceFolder.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
-			txtOutputFolder.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\My Web Galleries";
+			txtOutputFolder.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + Path.DirectorySeparatorChar + "My Web Galleries";
 			spnThumbWidth.Value = 150;
 			spnThumbHeight.Value = 150;
 			spnColumns.Value = 4;
@@ -877,8 +877,8 @@ namespace GalleryCreator
 		private bool MakeImagesForAFile(string strFile, string strFName)
 		{
 			Image img = Image.FromFile(strFile);
-			string strThumbsFile = gstrToBS + "thumbs\\" + strFName;
-			string strPhotosFile = gstrToBS + "photos\\" + strFName;
+			string strThumbsFile = gstrToBS + "thumbs" + Path.DirectorySeparatorChar + strFName;
+			string strPhotosFile = gstrToBS + "photos" + Path.DirectorySeparatorChar + strFName;
 
 			Size sizeNewT = new Size((int)spnThumbWidth.Value, (int)spnThumbHeight.Value);
 			ResizeAnImage(ref img, sizeNewT, strThumbsFile, strFile);
@@ -987,7 +987,7 @@ namespace GalleryCreator
 			if (blnOriginals)
 				sb.Append("<tr>\r\n<td colspan=2 align='right'><a href='../" + gstrOriginalsFolder + "/" + strFName + "'>get original image</a></td>\r\n</tr>\r\n");
 			sb.Append("</table>\r\n</div>\r\n</body>\r\n</html>");
-			string strFile = gstrToBS + gstrPagesFolder + "\\" + Path.GetFileNameWithoutExtension(strFName) + ".htm";
+			string strFile = gstrToBS + gstrPagesFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(strFName) + ".htm";
 			string strTxt = sb.ToString();
 			return FileWorks.CreateFile(strFile, ref strTxt);
 		}

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -29,6 +33,60 @@ namespace GalleryCreator.Tests
         public static void AssertTestHome()
         {
             Assert.Equal("test-home", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+        }
+
+        public T Control<T>(string name)
+        {
+            return (T)typeof(frmGallery).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+        }
+
+        /// <summary>Fills a text box, a spinner or a check box as a user would.</summary>
+        public void Set(string name, object value)
+        {
+            object control = Control<object>(name);
+            if (control is TextBox)
+                ((TextBox)control).Text = (string)value;
+            else if (control is NumericUpDown)
+                ((NumericUpDown)control).Value = Convert.ToDecimal(value);
+            else
+                ((CheckBox)control).Checked = (bool)value;
+        }
+
+        /// <summary>Runs an event handler of the window, throwing what it throws.</summary>
+        public void Click(string handler)
+        {
+            try
+            {
+                typeof(frmGallery).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { Form, null });
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+
+        /// <summary>
+        /// Runs action while a timer answers every message box that it opens; returns the boxes'
+        /// captions.
+        /// </summary>
+        public List<string> Answering(DialogResult answer, Action action)
+        {
+            var captions = new List<string>();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != Form).ToList())
+                    {
+                        captions.Add(box.Text);
+                        box.DialogResult = answer;
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return captions;
         }
 
         public void Dispose()
