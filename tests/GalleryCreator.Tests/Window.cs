@@ -65,6 +65,16 @@ namespace GalleryCreator.Tests
             }
         }
 
+        public object Get(string name)
+        {
+            object control = Control<object>(name);
+            if (control is TextBox)
+                return ((TextBox)control).Text;
+            if (control is NumericUpDown)
+                return ((NumericUpDown)control).Value;
+            return ((CheckBox)control).Checked;
+        }
+
         /// <summary>
         /// Runs action while a timer answers every message box that it opens; returns the boxes'
         /// captions.
@@ -72,21 +82,28 @@ namespace GalleryCreator.Tests
         public List<string> Answering(DialogResult answer, Action action)
         {
             var captions = new List<string>();
+            WithDialogs(box =>
+            {
+                captions.Add(box.Text);
+                box.DialogResult = answer;
+                box.Close();
+            }, action);
+            return captions;
+        }
+
+        /// <summary>Runs action while a timer hands every dialog that it opens to handle.</summary>
+        public void WithDialogs(Action<Form> handle, Action action)
+        {
             using (var timer = new Timer { Interval = 50 })
             {
                 timer.Tick += delegate
                 {
                     foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != Form).ToList())
-                    {
-                        captions.Add(box.Text);
-                        box.DialogResult = answer;
-                        box.Close();
-                    }
+                        handle(box);
                 };
                 timer.Start();
                 action();
             }
-            return captions;
         }
 
         public void Dispose()
