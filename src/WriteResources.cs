@@ -11,14 +11,16 @@ namespace GalleryCreator
 		[STAThread]
 		static void Main(string[] args)
 		{
-			WriteGallery();
+			WriteGallery(args);
 		}
 
-		private static void WriteGallery()
+		private static void WriteGallery(string[] args)
 		{
 			string DirPath="C:\\Documents and Settings\\sampleuser\\My Documents\\Dev\\GalleryCreator\\";
-			string ImagesPath=DirPath + "images\\";
-			string LightBoxPath=DirPath + "lightbox\\";
+			if (args.Length > 0)
+				DirPath=args[0].TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			string ImagesPath=DirPath + "images" + Path.DirectorySeparatorChar;
+			string LightBoxPath=DirPath + "lightbox" + Path.DirectorySeparatorChar;
 			ResourceWriter resWriter;
 			StreamReader srFl;
 			String  sLine;
