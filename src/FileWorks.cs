@@ -29,7 +29,7 @@ namespace GalleryCreator
         public static string AddBS(string strPath)
         {
             strPath = strPath.Trim();
-            // An empty path stays empty instead of becoming a bare "\".
+            // An empty path stays empty instead of becoming a bare separator.
             if ((strPath.Length > 0) && (strPath.Substring(strPath.Length-1) != System.IO.Path.DirectorySeparatorChar.ToString()))
             {
                 strPath += System.IO.Path.DirectorySeparatorChar;
