@@ -18,7 +18,7 @@ namespace GalleryCreator
 		{
 			string DirPath="C:\\Documents and Settings\\sampleuser\\My Documents\\Dev\\GalleryCreator\\";
 			if (args.Length > 0)
-				DirPath=args[0].TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+				DirPath=FileWorks.AddBS(args[0]);
 			string ImagesPath=DirPath + "images" + Path.DirectorySeparatorChar;
 			string LightBoxPath=DirPath + "lightbox" + Path.DirectorySeparatorChar;
 			ResourceWriter resWriter;
