@@ -141,7 +141,8 @@ namespace GalleryCreator.Tests
             window.WithDialogs(box =>
             {
                 startedAt.Add(dialog.SelectedPath);
-                box.Controls.OfType<TreeView>().Single().SelectedNode = Find(box.Controls.OfType<TreeView>().Single().Nodes, chosen);
+                var tree = box.Controls.OfType<TreeView>().Single();
+                tree.SelectedNode = Find(tree.Nodes, chosen);
                 box.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
             }, () => window.Click("btnDestination_Click"));
             Assert.Equal(new[] { start }, startedAt);
