@@ -57,11 +57,12 @@ namespace GalleryCreator
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 			finally
 			{
-				// Runs even after a swallowed exception, so resources added before the failure are
-				// still written.
+				// Runs before an exception goes on to end the program, so resources added before
+				// the failure are still written.
 				resWriter.Close();
 			}
 		}

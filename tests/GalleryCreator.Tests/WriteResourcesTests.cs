@@ -61,11 +61,10 @@ namespace GalleryCreator.Tests
         }
 
         [Fact]
-        public void WithoutLightboxFolderWritesAFileWithoutList()
+        public void AMissingLightboxFolderIsReported()
         {
-            Main(folder);
-
-            Assert.Empty(Read());
+            var e = Assert.Throws<TargetInvocationException>(() => Main(folder));
+            Assert.IsType<DirectoryNotFoundException>(e.InnerException);
         }
     }
 }
