@@ -926,7 +926,8 @@ namespace GalleryCreator
 				widthNew0 = System.Convert.ToInt32(fProp * widthOld0);
 			}
 
-			Image imgNew = new Bitmap(widthNew0, heightNew0, img.PixelFormat);
+			// No Graphics can be made on an indexed bitmap, which is what a grayscale JPEG loads as.
+			Image imgNew = new Bitmap(widthNew0, heightNew0, (img.PixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format24bppRgb : img.PixelFormat);
 			Graphics g = Graphics.FromImage(imgNew);
 			g.CompositingQuality = CompositingQuality.HighQuality;
 			g.SmoothingMode = SmoothingMode.HighQuality;

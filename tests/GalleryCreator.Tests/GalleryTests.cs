@@ -78,20 +78,22 @@ namespace GalleryCreator.Tests
             Jpeg("wide.jpg", 1600, 1200);
             Jpeg("tall.jpg", 600, 900);
             Jpeg("small.jpg", 100, 80);
+            // 200x160 grayscale, which loads as an indexed bitmap.
+            File.WriteAllBytes(Path.Combine(source, "gray.jpg"), Convert.FromBase64String("/9j/4AAQSkZJRgABAQAAAQABAAD/2wBDABALDA4MChAODQ4SERATGCgaGBYWGDEjJR0oOjM9PDkzODdASFxOQERXRTc4UG1RV19iZ2hnPk1xeXBkeFxlZ2P/wAALCACgAMgBAREA/8QAFAABAAAAAAAAAAAAAAAAAAAAAP/EABQQAQAAAAAAAAAAAAAAAAAAAAD/2gAIAQEAAD8AAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAD/2Q=="));
             Create();
 
             Assert.Contains("<title>My Trip</title>", Read("index.htm"));
             // Following "next" from the first page visits every photo in order.
             string page = Directory.GetFiles(Path.Combine(destination, "pages"))
                 .Select(Path.GetFileName).Single(p => Link(Read("pages", p), "&lt;&lt;prev") == "");
-            for (int n = 1; n <= 3; n++)
+            for (int n = 1; n <= 4; n++)
             {
                 string html = Read("pages", page);
-                Assert.Contains("(" + n + " of 3)", html);
+                Assert.Contains("(" + n + " of 4)", html);
                 Assert.Equal("../index.htm", Link(html, "up"));
                 Assert.Equal("../index.htm", Link(html, "My Trip"));
                 string next = Link(html, "next");
-                Assert.Equal(n == 3, next == "");
+                Assert.Equal(n == 4, next == "");
                 if (next != "")
                     Assert.Equal(page, Link(Read("pages", next), "&lt;&lt;prev"));
                 page = next;
@@ -108,6 +110,7 @@ namespace GalleryCreator.Tests
             Assert.Equal(new Size(720, 540), SizeOf(Path.Combine(destination, "photos", "wide.jpg")));
             Assert.Equal(new Size(100, 150), SizeOf(Path.Combine(destination, "thumbs", "tall.jpg")));
             Assert.Equal(new Size(360, 540), SizeOf(Path.Combine(destination, "photos", "tall.jpg")));
+            Assert.Equal(new Size(150, 120), SizeOf(Path.Combine(destination, "thumbs", "gray.jpg")));
             byte[] small = File.ReadAllBytes(Path.Combine(source, "small.jpg"));
             Assert.Equal(small, File.ReadAllBytes(Path.Combine(destination, "thumbs", "small.jpg")));
             Assert.Equal(small, File.ReadAllBytes(Path.Combine(destination, "photos", "small.jpg")));
