@@ -7,6 +7,7 @@ namespace GalleryCreator
 	using System.Resources;
 	using System.Diagnostics;
 	using System.IO;
+	using System.Net;
 	using System.Text;
 	using System.Drawing.Imaging;
 	using System.Drawing.Drawing2D;
@@ -947,10 +948,10 @@ namespace GalleryCreator
 			string strFileWNE = Path.GetFileNameWithoutExtension(strFName);
 			gsbThumbsHTML.Append("<td align='center'>");
 			gsbThumbsHTML.Append("<a href='");
-			gsbThumbsHTML.Append("pages/" + strFileWNE + ".htm");
+			gsbThumbsHTML.Append(WebUtility.HtmlEncode("pages/" + strFileWNE + ".htm"));
 			gsbThumbsHTML.Append("'>");
 			gsbThumbsHTML.Append("<img src='");
-			gsbThumbsHTML.Append("thumbs/" + strFName);
+			gsbThumbsHTML.Append(WebUtility.HtmlEncode("thumbs/" + strFName));
 			gsbThumbsHTML.Append("'>");
 			gsbThumbsHTML.Append("</a>");
 			gsbThumbsHTML.Append("<br>");
@@ -975,18 +976,18 @@ namespace GalleryCreator
 			sb.Append("<a href='../index.htm'>" + gstrGalleryName + "</a> > <b>" + strFileWNE + "</b> " + strCounter + "</td>\r\n");
 			sb.Append("<td align=\"right\">");
 			if (strPrevFName.Length > 0)
-				sb.Append("<a href='" + Path.GetFileNameWithoutExtension(strPrevFName) + ".htm' class=\"nav\">&lt;&lt;prev</a>&nbsp;&nbsp;");
+				sb.Append("<a href='" + WebUtility.HtmlEncode(Path.GetFileNameWithoutExtension(strPrevFName)) + ".htm' class=\"nav\">&lt;&lt;prev</a>&nbsp;&nbsp;");
 			// "up" returns to the index page that holds this image, not always the first one.
 			sb.Append("<a href='../" + GetIndexFName(iPage) + "' class=\"nav\">up^</a>&nbsp;&nbsp;");
 			if (strNextFName.Length > 0)
-				sb.Append("<a href='" + Path.GetFileNameWithoutExtension(strNextFName) + ".htm' class=\"nav\">next&gt;&gt;</a>");
+				sb.Append("<a href='" + WebUtility.HtmlEncode(Path.GetFileNameWithoutExtension(strNextFName)) + ".htm' class=\"nav\">next&gt;&gt;</a>");
 
 			sb.Append("</td>\r\n</tr>\r\n");
 			// Paths are relative to the pages folder. The folder constants double as URL segments,
 			// so renaming one changes both the disk layout and the links.
-			sb.Append("<tr>\r\n<td colspan=2 align='center'><img src='../" + gstrPhotosFolder + "/" + strFName + "'></td>\r\n</tr>\r\n");
+			sb.Append("<tr>\r\n<td colspan=2 align='center'><img src='../" + gstrPhotosFolder + "/" + WebUtility.HtmlEncode(strFName) + "'></td>\r\n</tr>\r\n");
 			if (blnOriginals)
-				sb.Append("<tr>\r\n<td colspan=2 align='right'><a href='../" + gstrOriginalsFolder + "/" + strFName + "'>get original image</a></td>\r\n</tr>\r\n");
+				sb.Append("<tr>\r\n<td colspan=2 align='right'><a href='../" + gstrOriginalsFolder + "/" + WebUtility.HtmlEncode(strFName) + "'>get original image</a></td>\r\n</tr>\r\n");
 			sb.Append("</table>\r\n</div>\r\n</body>\r\n</html>");
 			string strFile = gstrToBS + gstrPagesFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(strFName) + ".htm";
 			string strTxt = sb.ToString();

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
@@ -63,7 +64,7 @@ namespace GalleryCreator.Tests
 
         static string Link(string html, string text)
         {
-            return Regex.Match(html, "<a href=['\"]([^'\"]*)['\"][^>]*>" + text).Groups[1].Value;
+            return WebUtility.HtmlDecode(Regex.Match(html, "<a href=['\"]([^'\"]*)['\"][^>]*>" + text).Groups[1].Value);
         }
 
         static Size SizeOf(string file)
@@ -77,7 +78,7 @@ namespace GalleryCreator.Tests
         {
             Jpeg("wide.jpg", 1600, 1200);
             Jpeg("tall.jpg", 600, 900);
-            Jpeg("small.jpg", 100, 80);
+            Jpeg("Bob's small.jpg", 100, 80);
             // 200x160 grayscale, which loads as an indexed bitmap.
             File.WriteAllBytes(Path.Combine(source, "gray.jpg"), Convert.FromBase64String("/9j/4AAQSkZJRgABAQAAAQABAAD/2wBDABALDA4MChAODQ4SERATGCgaGBYWGDEjJR0oOjM9PDkzODdASFxOQERXRTc4UG1RV19iZ2hnPk1xeXBkeFxlZ2P/wAALCACgAMgBAREA/8QAFAABAAAAAAAAAAAAAAAAAAAAAP/EABQQAQAAAAAAAAAAAAAAAAAAAAD/2gAIAQEAAD8AAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAD/2Q=="));
             Create();
@@ -102,7 +103,7 @@ namespace GalleryCreator.Tests
             foreach (string file in Directory.GetFiles(destination, "*.htm", SearchOption.AllDirectories))
                 foreach (Match m in Regex.Matches(File.ReadAllText(file), "(?:href|src)=['\"]([^:'\"]*)['\"]"))
                 {
-                    string target = Path.Combine(Path.GetDirectoryName(file), m.Groups[1].Value);
+                    string target = Path.Combine(Path.GetDirectoryName(file), WebUtility.HtmlDecode(m.Groups[1].Value));
                     Assert.True(File.Exists(target) || Directory.Exists(target), target);
                 }
 
@@ -111,9 +112,9 @@ namespace GalleryCreator.Tests
             Assert.Equal(new Size(100, 150), SizeOf(Path.Combine(destination, "thumbs", "tall.jpg")));
             Assert.Equal(new Size(360, 540), SizeOf(Path.Combine(destination, "photos", "tall.jpg")));
             Assert.Equal(new Size(150, 120), SizeOf(Path.Combine(destination, "thumbs", "gray.jpg")));
-            byte[] small = File.ReadAllBytes(Path.Combine(source, "small.jpg"));
-            Assert.Equal(small, File.ReadAllBytes(Path.Combine(destination, "thumbs", "small.jpg")));
-            Assert.Equal(small, File.ReadAllBytes(Path.Combine(destination, "photos", "small.jpg")));
+            byte[] small = File.ReadAllBytes(Path.Combine(source, "Bob's small.jpg"));
+            Assert.Equal(small, File.ReadAllBytes(Path.Combine(destination, "thumbs", "Bob's small.jpg")));
+            Assert.Equal(small, File.ReadAllBytes(Path.Combine(destination, "photos", "Bob's small.jpg")));
         }
 
         [Fact]
