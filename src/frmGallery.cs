@@ -878,17 +878,22 @@ namespace GalleryCreator
 		private bool MakeImagesForAFile(string strFile, string strFName)
 		{
 			Image img = Image.FromFile(strFile);
-			string strThumbsFile = gstrToBS + "thumbs" + Path.DirectorySeparatorChar + strFName;
-			string strPhotosFile = gstrToBS + "photos" + Path.DirectorySeparatorChar + strFName;
+			try
+			{
+				string strThumbsFile = gstrToBS + "thumbs" + Path.DirectorySeparatorChar + strFName;
+				string strPhotosFile = gstrToBS + "photos" + Path.DirectorySeparatorChar + strFName;
 
-			Size sizeNewT = new Size((int)spnThumbWidth.Value, (int)spnThumbHeight.Value);
-			ResizeAnImage(ref img, sizeNewT, strThumbsFile, strFile);
+				Size sizeNewT = new Size((int)spnThumbWidth.Value, (int)spnThumbHeight.Value);
+				ResizeAnImage(ref img, sizeNewT, strThumbsFile, strFile);
 
-			Size sizeNewP = new Size((int)spnPhotoWidth.Value, (int)spnPhotoHeight.Value);
-			bool ret = ResizeAnImage(ref img, sizeNewP, strPhotosFile, strFile);
-
-			img.Dispose();
-			return ret;
+				Size sizeNewP = new Size((int)spnPhotoWidth.Value, (int)spnPhotoHeight.Value);
+				bool ret = ResizeAnImage(ref img, sizeNewP, strPhotosFile, strFile);
+				return ret;
+			}
+			finally
+			{
+				img.Dispose();
+			}
 		}
 
 		/// <summary>
@@ -935,6 +940,7 @@ namespace GalleryCreator
 			g.InterpolationMode = InterpolationMode.HighQualityBicubic;
 			Rectangle rec = new Rectangle(0, 0, widthNew0, heightNew0);
 			g.DrawImage(img, rec);
+			g.Dispose();
 			imgNew.Save(strFile, ImageFormat.Jpeg);
 			imgNew.Dispose();
 			return true;
