@@ -880,15 +880,14 @@ namespace GalleryCreator
 			Image img = Image.FromFile(strFile);
 			try
 			{
-				string strThumbsFile = gstrToBS + "thumbs" + Path.DirectorySeparatorChar + strFName;
-				string strPhotosFile = gstrToBS + "photos" + Path.DirectorySeparatorChar + strFName;
+				string strThumbsFile = gstrToBS + gstrThumbsFolder + Path.DirectorySeparatorChar + strFName;
+				string strPhotosFile = gstrToBS + gstrPhotosFolder + Path.DirectorySeparatorChar + strFName;
 
 				Size sizeNewT = new Size((int)spnThumbWidth.Value, (int)spnThumbHeight.Value);
 				ResizeAnImage(ref img, sizeNewT, strThumbsFile, strFile);
 
 				Size sizeNewP = new Size((int)spnPhotoWidth.Value, (int)spnPhotoHeight.Value);
-				bool ret = ResizeAnImage(ref img, sizeNewP, strPhotosFile, strFile);
-				return ret;
+				return ResizeAnImage(ref img, sizeNewP, strPhotosFile, strFile);
 			}
 			finally
 			{
