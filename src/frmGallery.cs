@@ -902,13 +902,13 @@ namespace GalleryCreator
 		/// </summary>
 		private bool ResizeAnImage(ref Image img, Size sizeNew, string strFile, string strOriginalFile)
 		{
-			int widthNew0, heightNew0;
-			int widthOld0 = img.Width;
-			int heightOld0 = img.Height;
-			widthNew0 = sizeNew.Width;
-			heightNew0 = sizeNew.Height;
+			int widthNew, heightNew;
+			int widthOld = img.Width;
+			int heightOld = img.Height;
+			widthNew = sizeNew.Width;
+			heightNew = sizeNew.Height;
 
-			if (widthOld0 < widthNew0 && heightOld0 < heightNew0)
+			if (widthOld < widthNew && heightOld < heightNew)
 			{
 				File.Copy(strOriginalFile, strFile, true);
 				return false;
@@ -917,27 +917,27 @@ namespace GalleryCreator
 			// Whichever side overflows more sets the scale. For example, 3000x2000 into 720x540:
 			// ratio 1.5 > 1.333, so fProp = 720/3000 = 0.24 and the height becomes 480, giving
 			// 720x480.
-			float fRationOld = (float)widthOld0 / (float)heightOld0;
-			float fRationNew = (float)widthNew0 / (float)heightNew0;
+			float fRatioOld = (float)widthOld / heightOld;
+			float fRatioNew = (float)widthNew / heightNew;
 			float fProp;
-			if (fRationOld > fRationNew)
+			if (fRatioOld > fRatioNew)
 			{
-				fProp = (float)widthNew0 / (float)widthOld0;
-				heightNew0 = System.Convert.ToInt32(fProp * heightOld0);
+				fProp = (float)widthNew / widthOld;
+				heightNew = System.Convert.ToInt32(fProp * heightOld);
 			}
 			else
 			{
-				fProp = (float)heightNew0 / (float)heightOld0;
-				widthNew0 = System.Convert.ToInt32(fProp * widthOld0);
+				fProp = (float)heightNew / heightOld;
+				widthNew = System.Convert.ToInt32(fProp * widthOld);
 			}
 
 			// No Graphics can be made on an indexed bitmap, which is what a grayscale JPEG loads as.
-			Image imgNew = new Bitmap(widthNew0, heightNew0, (img.PixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format24bppRgb : img.PixelFormat);
+			Image imgNew = new Bitmap(widthNew, heightNew, (img.PixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format24bppRgb : img.PixelFormat);
 			Graphics g = Graphics.FromImage(imgNew);
 			g.CompositingQuality = CompositingQuality.HighQuality;
 			g.SmoothingMode = SmoothingMode.HighQuality;
 			g.InterpolationMode = InterpolationMode.HighQualityBicubic;
-			Rectangle rec = new Rectangle(0, 0, widthNew0, heightNew0);
+			Rectangle rec = new Rectangle(0, 0, widthNew, heightNew);
 			g.DrawImage(img, rec);
 			g.Dispose();
 			imgNew.Save(strFile, ImageFormat.Jpeg);
