@@ -55,10 +55,6 @@ namespace GalleryCreator
 				// an empty list. An exception aborts the loop and skips this entry.
 				resWriter.AddResource("ListResources",resourcesList);
 			}
-			catch (Exception)
-			{
-				throw;
-			}
 			finally
 			{
 				// Runs before an exception goes on to end the program, so resources added before
